@@ -2,6 +2,19 @@ using UnityEngine;
 
 namespace FENTEDOR.Game.DDC
 {
+    public enum TourType
+    {
+        Move,
+        Rot
+    }
+
+    public enum CameraState
+    {
+        Idle,
+        Tour,
+        Trace
+    }
+
     /// <summary>
     /// Expects a Camera on a child object whose parent acts as the pivot.
     /// </summary>

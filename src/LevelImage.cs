@@ -5,6 +5,13 @@ using DG.Tweening;
 
 namespace FENTEDOR.Game.DDC
 {
+    public enum LevelImageState
+    {
+        Lock,
+        UnLock,
+        Light
+    }
+
     /// <summary>
     /// Picture for one level, with a colour image C, an image B and a lock overlay.
     /// </summary>

@@ -3,6 +3,14 @@ using PicaVoxel;
 
 namespace FENTEDOR.Game.DDC
 {
+    public enum MapType
+    {
+        Easy,
+        Normal,
+        Hard,
+        Anchor
+    }
+
     /// <summary>
     /// Per-level data on a map prefab root; the player, companion and tour cameras read their
     /// positions and angles from here.

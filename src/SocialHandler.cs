@@ -16,7 +16,7 @@ namespace FENTEDOR.Game.DDC
 
         public void ShowSharePanel()
         {
-
+            ShareSheet.Share(Constants.GAME_STORE_INFO_URL, Constants.SHARE_IMG_URL);
         }
     }
 }

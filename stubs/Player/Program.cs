@@ -1,0 +1,123 @@
+// The host's part: starts the game at build index 0 and drives it from typed commands, one a line:
+// wait S, tap NAME, back, show, quit. Options: --platform IPhonePlayer, --no-ads (the ad network
+// fills no request).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using CnControls;
+using FENTEDOR.Game.DDC;
+using GoogleMobileAds.Api;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--platform" && i + 1 < args.Length) Application.platform = Enum.Parse<RuntimePlatform>(args[++i]);
+                else if (args[i] == "--no-ads") AdNetwork.Fill = false;
+                else
+                {
+                    Console.Error.WriteLine("usage: Player [--platform IPhonePlayer] [--no-ads] < commands");
+                    return 2;
+                }
+            }
+            Scenes.Register();
+            Engine.LoadFirstScene(Constants.SCENE_SPLASH_INDEX);
+            string line;
+            while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                Console.WriteLine("> " + line);
+                if (line == "quit") break;
+                Command(line);
+            }
+            return 0;
+        }
+
+        public static void Command(string line)
+        {
+            string[] parts = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            string arg = parts.Length > 1 ? parts[1].Trim() : "";
+            switch (parts[0])
+            {
+                case "wait":
+                    if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) Engine.Run(seconds);
+                    else Console.WriteLine("wait takes seconds, as in: wait 2.5");
+                    break;
+                case "tap": Tap(arg); break;
+                case "back": Engine.PressKey(KeyCode.Escape); break;
+                case "show": Show(); break;
+                default: Console.WriteLine("commands: wait S, tap NAME, back, show, quit"); break;
+            }
+        }
+
+        static IEnumerable<GameObject> SceneObjects()
+        {
+            return SceneManager.GetActiveScene().GetRootGameObjects().SelectMany(Tree).Where(g => g.activeInHierarchy);
+        }
+
+        static IEnumerable<GameObject> Tree(GameObject go)
+        {
+            return new[] { go }.Concat(go.transform.Cast<Transform>().SelectMany(t => Tree(t.gameObject)));
+        }
+
+        /// <summary>As a finger would: active, interactable, under no CanvasGroup that lets touches through.</summary>
+        static bool Reachable(GameObject go)
+        {
+            Button button = go.GetComponent<Button>();
+            if (button == null && go.GetComponent<SimpleButton>() == null) return false;
+            if (button != null && (!button.interactable || !button.enabled)) return false;
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && !group.blocksRaycasts) return false;
+            }
+            return true;
+        }
+
+        /// <summary>A Button runs its onClick; an arrow is down in the next frame.</summary>
+        public static bool Tap(string name)
+        {
+            GameObject target = SceneObjects().FirstOrDefault(g => g.name == name && Reachable(g));
+            if (target == null)
+            {
+                Console.WriteLine("nothing to touch at " + name);
+                return false;
+            }
+            Button button = target.GetComponent<Button>();
+            if (button != null) button.onClick.Invoke();
+            else target.GetComponent<SimpleButton>().OnPointerDown();
+            return true;
+        }
+
+        static void Show()
+        {
+            int index = SceneManager.GetActiveScene().buildIndex;
+            string sceneName = index == 0 ? "splash" : index == 1 ? "menu" : index == 2 ? "loading" : "level " + (index - 2);
+            Console.WriteLine("scene " + index + " (" + sceneName + ")");
+            List<GameObject> objects = SceneObjects().ToList();
+            Console.WriteLine("panels: " + string.Join(", ", objects
+                .Where(g => g.GetComponent<CanvasGroup>() != null && g.GetComponent<CanvasGroup>().alpha > 0.01f && g.GetComponent<LevelImage>() == null)
+                .Select(g => g.name + (g.GetComponent<CanvasGroup>().alpha < 0.99f ? string.Format(CultureInfo.InvariantCulture, " (alpha {0:F2})", g.GetComponent<CanvasGroup>().alpha) : ""))));
+            LevelImage shown = objects.Select(g => g.GetComponent<LevelImage>()).FirstOrDefault(l => l != null && l.GetComponent<CanvasGroup>().alpha > 0.5f);
+            if (shown != null) Console.WriteLine("level image: " + shown.name + " " + shown.state + (shown.imageLock.activeSelf ? " (lock shown)" : ""));
+            foreach (Text text in objects.Select(g => g.GetComponent<Text>()).Where(t => t != null && t.text.Length > 0))
+                Console.WriteLine("text " + text.name + ": " + text.text);
+            Console.WriteLine("buttons: " + string.Join(", ", objects.Where(Reachable).Select(g => g.name).Distinct()));
+            GameObject player = GameObject.FindGameObjectWithTag("Player");
+            if (player != null)
+            {
+                Vector3 p = player.transform.position - new Vector3(0.5f, 0.5f, 0.5f);
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "player cell: ({0}, {1}, {2})", Mathf.Round(p.x), Mathf.Round(p.y), Mathf.Round(p.z)));
+            }
+        }
+    }
+}
