@@ -16,20 +16,36 @@ namespace Player
 {
     public static class Program
     {
+        /// <summary>Build index 15 holds a scene outside the build list when --scene names one.</summary>
+        const int ExtraScene = 15;
+
         public static int Main(string[] args)
         {
+            string scene = null;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--platform" && i + 1 < args.Length) Application.platform = Enum.Parse<RuntimePlatform>(args[++i]);
                 else if (args[i] == "--no-ads") AdNetwork.Fill = false;
+                else if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
                 else
                 {
-                    Console.Error.WriteLine("usage: Player [--platform IPhonePlayer] [--no-ads] < commands");
+                    Console.Error.WriteLine("usage: Player [--platform IPhonePlayer] [--no-ads] [--scene testmode:N|tourtest:N|orbit] < commands");
                     return 2;
                 }
             }
             Scenes.Register();
-            Engine.LoadFirstScene(Constants.SCENE_SPLASH_INDEX);
+            if (scene == null) Engine.LoadFirstScene(Constants.SCENE_SPLASH_INDEX);
+            else
+            {
+                string[] named = scene.Split(':');
+                int map = named.Length > 1 ? int.Parse(named[1]) : 0;
+                Action build = named[0] == "testmode" ? () => Scenes.BuildTestLevel(true, map)
+                    : named[0] == "tourtest" ? () => Scenes.BuildCameraTourTest(map)
+                    : named[0] == "orbit" ? (Action)Scenes.BuildOrbit : null;
+                if (build == null) return Main(new[] { "--help" });
+                Engine.RegisterScene(ExtraScene, build);
+                Engine.LoadFirstScene(ExtraScene);
+            }
             string line;
             while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
             {
@@ -98,20 +114,30 @@ namespace Player
             return true;
         }
 
+        static bool InLevelImage(GameObject go)
+        {
+            for (Transform t = go.transform; t != null; t = t.parent) if (t.GetComponent<LevelImage>() != null) return true;
+            return false;
+        }
+
         static void Show()
         {
             int index = SceneManager.GetActiveScene().buildIndex;
-            string sceneName = index == 0 ? "splash" : index == 1 ? "menu" : index == 2 ? "loading" : "level " + (index - 2);
+            string sceneName = index == 0 ? "splash" : index == 1 ? "menu" : index == 2 ? "loading" : index <= 14 ? "level " + (index - 2) : "outside the build list";
             Console.WriteLine("scene " + index + " (" + sceneName + ")");
             List<GameObject> objects = SceneObjects().ToList();
             Console.WriteLine("panels: " + string.Join(", ", objects
-                .Where(g => g.GetComponent<CanvasGroup>() != null && g.GetComponent<CanvasGroup>().alpha > 0.01f && g.GetComponent<LevelImage>() == null)
+                .Where(g => g.GetComponent<CanvasGroup>() != null && g.GetComponent<CanvasGroup>().alpha > 0.01f && !InLevelImage(g))
                 .Select(g => g.name + (g.GetComponent<CanvasGroup>().alpha < 0.99f ? string.Format(CultureInfo.InvariantCulture, " (alpha {0:F2})", g.GetComponent<CanvasGroup>().alpha) : ""))));
             LevelImage shown = objects.Select(g => g.GetComponent<LevelImage>()).FirstOrDefault(l => l != null && l.GetComponent<CanvasGroup>().alpha > 0.5f);
             if (shown != null) Console.WriteLine("level image: " + shown.name + " " + shown.state + (shown.imageLock.activeSelf ? " (lock shown)" : ""));
             foreach (Text text in objects.Select(g => g.GetComponent<Text>()).Where(t => t != null && t.text.Length > 0))
                 Console.WriteLine("text " + text.name + ": " + text.text);
+            Console.WriteLine("switches: " + string.Join(", ", objects.Where(g => new[] { "SoundOn", "SoundOff", "MusicOn", "MusicOff" }.Contains(g.name)).Select(g => g.name)));
             Console.WriteLine("buttons: " + string.Join(", ", objects.Where(Reachable).Select(g => g.name).Distinct()));
+            Camera cam = Camera.main;
+            if (cam != null)
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "camera: at {0}, facing {1}, size {2:F1}", cam.transform.position, cam.transform.eulerAngles, cam.orthographicSize));
             GameObject player = GameObject.FindGameObjectWithTag("Player");
             if (player != null)
             {

@@ -72,9 +72,21 @@ namespace Player
 
         public static void BuildLevel(bool guide)
         {
-            Obj("GameManager").AddComponent<GameManager>();
+            BuildTestLevel(false, 0);
+            if (guide) BuildGuide();
+        }
+
+        /// <summary>A level scene; with testMode its GameManager plays mapIndex instead of the saved level.</summary>
+        public static void BuildTestLevel(bool testMode, int mapIndex)
+        {
+            GameManager manager = Obj("GameManager").AddComponent<GameManager>();
+            manager.isTestMode = testMode;
+            manager.mapIndex = mapIndex;
             Services();
-            if (!guide) return;
+        }
+
+        static void BuildGuide()
+        {
             GuideUI ui = Obj("GuideUI").AddComponent<GuideUI>();
             ui.guide1Panel = Panel("Hint1", ui.transform, true);
             ui.guide2Panel = Panel("Hint2", ui.transform, true);
@@ -86,6 +98,34 @@ namespace Player
             ui.guide1ShowPos = CellCentre(new Vector3(2, 1, 0));
             ui.guide2ShowPos = CellCentre(new Vector3(2, 1, 1));
             ui.guide3ShowPos = CellCentre(new Vector3(2, 2, 3));
+        }
+
+        /// <summary>Scenes outside the build list, for the scripts that no build scene holds.</summary>
+        public static void BuildCameraTourTest(int mapIndex)
+        {
+            Place(Config.maps[mapIndex]);
+            Place(Config.moveAndRotCamera);
+            Obj("CameraTourTest").AddComponent<CameraTourTest>();
+        }
+
+        public static void BuildOrbit()
+        {
+            GameObject orbit = Obj("SphericalCamera", null, "MainCamera");
+            orbit.AddComponent<Camera>();
+            orbit.AddComponent<SphericalCamera>();
+        }
+
+        public static void BuildMapManager()
+        {
+            Obj("MapManager").AddComponent<MapManager>().maps = Config.maps;
+        }
+
+        /// <summary>A prefab instance placed in a scene keeps the prefab's name.</summary>
+        static GameObject Place(GameObject prefab)
+        {
+            GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab);
+            go.name = prefab.name;
+            return go;
         }
 
         static void BuildMenu()
@@ -130,6 +170,7 @@ namespace Player
             preview.nextButton = Btn("Next", p, preview.NextLevelHanlder);
             preview.startGameButton = Btn("Start", p, menu.StartGame);
             preview.maskPanel = Obj("MaskPanel", p);
+            preview.maskPanel.AddComponent<CanvasGroup>();
             preview.maskPanel.SetActive(false);
             Services();
         }
