@@ -99,10 +99,16 @@ namespace Player
             return true;
         }
 
+        /// <summary>The button NAME that a finger would reach, or null.</summary>
+        public static GameObject Reach(string name)
+        {
+            return SceneObjects().FirstOrDefault(g => g.name == name && Reachable(g));
+        }
+
         /// <summary>A Button runs its onClick; an arrow is down in the next frame.</summary>
         public static bool Tap(string name)
         {
-            GameObject target = SceneObjects().FirstOrDefault(g => g.name == name && Reachable(g));
+            GameObject target = Reach(name);
             if (target == null)
             {
                 Console.WriteLine("nothing to touch at " + name);

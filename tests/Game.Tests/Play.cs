@@ -48,7 +48,7 @@ namespace Game.Tests
         protected static void Tap(string name) { Assert.True(global::Player.Program.Tap(name), "nothing to touch at " + name); }
         protected static bool CanTap(string name)
         {
-            return global::Player.Program.Tap(name);
+            return global::Player.Program.Reach(name) != null;
         }
 
         protected static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
