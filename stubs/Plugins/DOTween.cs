@@ -15,13 +15,9 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Linear,
-        InSine,
-        OutSine,
         InOutSine,
         InQuad,
-        OutQuad,
-        InOutQuad
+        OutQuad
     }
 
     public class Tweener
@@ -79,12 +75,8 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.Linear: return t;
-                case Ease.InSine: return 1f - (float)Math.Cos(t * Math.PI / 2);
-                case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
                 case Ease.InOutSine: return -((float)Math.Cos(Math.PI * t) - 1f) / 2f;
                 case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
                 default: return t * (2f - t);
             }
         }

@@ -18,8 +18,7 @@ namespace GoogleMobileAds.Api
 
     public enum AdPosition
     {
-        Top,
-        Bottom
+        Top
     }
 
     public class AdSize
@@ -29,7 +28,6 @@ namespace GoogleMobileAds.Api
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
-        public string Message;
     }
 
     public class AdRequest
@@ -60,7 +58,7 @@ namespace GoogleMobileAds.Api
         {
             Engine.Output.WriteLine("[ad] banner requested at the " + position.ToString().ToLowerInvariant() + " (" + unitId + ")");
             if (AdNetwork.Fill) OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+            else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
         }
 
         public void Show() { Engine.Output.WriteLine("[ad] banner shown"); }
@@ -82,7 +80,7 @@ namespace GoogleMobileAds.Api
         {
             loaded = AdNetwork.Fill;
             if (loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+            else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
         }
 
         public bool IsLoaded() { return loaded; }

@@ -347,14 +347,12 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return 1f / 60f; } }
-        public static float time { get { return (float)timeAsDouble; } }
         public static double timeAsDouble { get; internal set; }
         public static int frameCount { get; internal set; }
     }
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27
     }
 
@@ -365,8 +363,6 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
         IPhonePlayer = 8,
         Android = 11
     }
