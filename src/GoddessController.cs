@@ -47,7 +47,7 @@ namespace FENTEDOR.Game.DDC
             StartCoroutine(DelayAction(time, () => {
                 // Stops only this looping source; if the object is destroyed before then, the
                 // coroutine never runs and the loop keeps playing.
-                source.Stop();
+                if (source != null) source.Stop();
             }));
         }
 

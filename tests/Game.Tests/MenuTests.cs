@@ -49,6 +49,7 @@ namespace Game.Tests
             ClearLog();
             PlayLevel(0);
             Assert.DoesNotContain("[sound]", Log);
+            Assert.DoesNotContain("[error]", Log);
             Assert.True(AudioManager.musicAS == null);
             PausePanel pause = GameObject.FindGameObjectWithTag("GameUI").GetComponent<GameUI>().pausePanel.GetComponent<PausePanel>();
             Assert.Equal((false, false), Icons(pause));
