@@ -33,6 +33,10 @@ namespace FENTEDOR.Game.DDC
             {
                 this.bannerView.Destroy();
             }
+            if (this.interstitial != null)
+            {
+                this.interstitial.Destroy();
+            }
         }
 
         private void RequestBanner()
@@ -53,6 +57,11 @@ namespace FENTEDOR.Game.DDC
         {
             string adUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 
+            // The interstitial already shown is released before the next one replaces it.
+            if (this.interstitial != null)
+            {
+                this.interstitial.Destroy();
+            }
             // Create an interstitial.
             this.interstitial = new InterstitialAd(adUnitId);
             // Register for ad events.

@@ -39,15 +39,18 @@ namespace FENTEDOR.Game.DDC {
 		}
 		public void FadeIn(){
 			if (!Mathf.Approximately (canvasGroup.alpha, 1.0f)) {
-				// Clicks pass through the controls until the fade-in ends.
-				DOTween.To (() => canvasGroup.alpha, x => canvasGroup.alpha = x, 1f, 0.5f).OnComplete(()=>{
+				// Clicks pass through the controls until the fade-in ends. A fade still running is
+				// killed first, so only one tween drives alpha.
+				DOTween.Kill (canvasGroup);
+				DOTween.To (() => canvasGroup.alpha, x => canvasGroup.alpha = x, 1f, 0.5f).SetTarget (canvasGroup).OnComplete(()=>{
 					canvasGroup.blocksRaycasts = true;
 				});
 			}
 		}
 		public void FadeOut(){
 			if (!Mathf.Approximately (canvasGroup.alpha, 0.0f)) {
-				DOTween.To (() => canvasGroup.alpha, x => canvasGroup.alpha = x, 0f, 0.1f).OnComplete(()=>{
+				DOTween.Kill (canvasGroup);
+				DOTween.To (() => canvasGroup.alpha, x => canvasGroup.alpha = x, 0f, 0.1f).SetTarget (canvasGroup).OnComplete(()=>{
 					canvasGroup.blocksRaycasts = false;
 				});
 			}
@@ -63,7 +66,7 @@ namespace FENTEDOR.Game.DDC {
 		/// </summary>
 		public void Blink(){
 			canvasGroup.alpha = 0.3f;
-			DOTween.To (() => canvasGroup.alpha, x => canvasGroup.alpha = x, 1f, 0.8f).SetLoops (10);
+			DOTween.To (() => canvasGroup.alpha, x => canvasGroup.alpha = x, 1f, 0.8f).SetLoops (10).SetTarget (canvasGroup);
 		}
 	}
 }

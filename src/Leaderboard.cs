@@ -74,10 +74,13 @@ namespace FENTEDOR.Game.DDC
         {
             if ((Application.platform == RuntimePlatform.IPhonePlayer) && Social.localUser.authenticated)
             {
-                // The callback logs success even when success is false.
+                // Success is logged only when the report went through.
                 Social.ReportScore(score, leaderboardID, (bool success) =>
                 {
-                    Debug.Log("Report Score Success.");
+                    if (success)
+                    {
+                        Debug.Log("Report Score Success.");
+                    }
                 });
             }
         }

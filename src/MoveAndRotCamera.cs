@@ -93,8 +93,8 @@ namespace FENTEDOR.Game.DDC
             TourMoveHandler(mapInfo, m =>
                             {
                                 transform.rotation = Quaternion.Euler(mapInfo.rotTourStartEuler);
-                                xRotate = mapInfo.rotTourStartEuler.x;
-                                yRotate = mapInfo.rotTourStartEuler.y;
+                                xRotate = mapInfo.rotTourStartEuler.y;
+                                yRotate = mapInfo.rotTourStartEuler.x;
                                 distance = mapInfo.distance;
                                 lookAtPoint = mapInfo.rotTourCenter;
                                 rotateTime = mapInfo.rotTourTime;

@@ -27,8 +27,8 @@ public class SphericalCamera : MonoBehaviour
     {
         Vector3 rotation = transform.eulerAngles;
 
-        xRotate = rotation.x;
-        yRotate = rotation.y;
+        xRotate = rotation.y;
+        yRotate = rotation.x;
 
         // Before the first LateUpdate the camera sits straight behind targetPos along -Z.
         transform.position = new Vector3(0, 0, -distance) + targetPos;

@@ -111,6 +111,7 @@ namespace Player
         public static void BuildOrbit()
         {
             GameObject orbit = Obj("SphericalCamera", null, "MainCamera");
+            orbit.transform.rotation = Quaternion.Euler(20, 0, 0);
             orbit.AddComponent<Camera>();
             orbit.AddComponent<SphericalCamera>();
         }

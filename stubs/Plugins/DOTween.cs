@@ -1,7 +1,8 @@
 // Stand-in for the DOTween tweening asset (no registry serves it): float and int tweens and
 // Transform.DOMove, run in game time once a frame after the coroutines; delay, ease, loops and
-// callbacks. A tween reads its start value when it starts, after its delay, and ends on its end
-// value exactly. Loading a scene kills the running tweens.
+// callbacks; tweens given a target can be killed by it. A tween reads its start value when it
+// starts, after its delay, and ends on its end value exactly. Loading a scene kills the running
+// tweens.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,6 +33,8 @@ namespace DG.Tweening
         Ease ease = Ease.OutQuad;
         Action onUpdate;
         Action onComplete;
+        internal object target;
+        internal bool killed;
 
         internal Tweener(Action start, Action<float> apply, float duration)
         {
@@ -46,10 +49,12 @@ namespace DG.Tweening
         public Tweener SetLoops(int loops) { this.loops = loops; return this; }
         public Tweener OnUpdate(Action action) { onUpdate = action; return this; }
         public Tweener OnComplete(Action action) { onComplete = action; return this; }
+        public Tweener SetTarget(object target) { this.target = target; return this; }
 
         /// <summary>Advances the tween; true once it has completed.</summary>
         internal bool Advance(float deltaTime)
         {
+            if (killed) return true;
             elapsed += deltaTime;
             float position = elapsed - delay;
             if (position < 0) return false;
@@ -111,6 +116,13 @@ namespace DG.Tweening
         {
             running.Add(tween);
             return tween;
+        }
+
+        /// <summary>Stops the running tweens with this target where they are.</summary>
+        public static void Kill(object target)
+        {
+            foreach (Tweener tween in running.Where(t => t.target == target)) tween.killed = true;
+            running.RemoveAll(t => t.killed);
         }
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)

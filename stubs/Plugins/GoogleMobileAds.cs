@@ -1,6 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK (an ad service: a plain stand-in). A request fills at once
 // and raises OnAdLoaded, unless AdNetwork.Fill is off; showing an interstitial prints it and closes
-// it at once (OnAdClosed), and a shown one is no longer loaded.
+// it at once (OnAdClosed), and a shown or destroyed one is no longer loaded.
 using System;
 using UnityEngine;
 
@@ -92,6 +92,12 @@ namespace GoogleMobileAds.Api
             Engine.Output.WriteLine("[ad] interstitial shown (" + unitId + ")");
             Engine.Output.WriteLine("[ad] interstitial closed");
             OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Destroy()
+        {
+            loaded = false;
+            Engine.Output.WriteLine("[ad] interstitial destroyed");
         }
     }
 }

@@ -36,6 +36,7 @@ namespace Game.Tests
             Wait(6.1f);
             Vector3 first = rig.position;
             Assert.Equal(map.distance, Vector3.Distance(first, map.rotTourCenter), 3);
+            Assert.Equal(map.rotTourStartEuler.x, rig.eulerAngles.x, 2);
             Wait(0.5f);
             Assert.Equal(map.distance, Vector3.Distance(rig.position, map.rotTourCenter), 3);
             Assert.True(rig.position != first);
@@ -47,7 +48,9 @@ namespace Game.Tests
         {
             Host(global::Player.Scenes.BuildOrbit);
             SphericalCamera orbit = GameObject.Find("SphericalCamera").GetComponent<SphericalCamera>();
+            float pitch = orbit.transform.eulerAngles.x;
             Wait(0.1f);
+            Assert.Equal(pitch, orbit.transform.eulerAngles.x, 2);
             float yaw = orbit.transform.eulerAngles.y;
             Engine.Frame();
             Assert.Equal(orbit.distance, Vector3.Distance(orbit.transform.position, orbit.targetPos), 2);
