@@ -72,8 +72,8 @@ namespace FENTEDOR.Game.DDC
 		/// Its presence alone marks that the game has been launched before; GameInit checks HasKey,
 		/// not the stored value.
 		/// </summary>
-		public static string FIREST_PLAY = "FirstPlay";
-		public static string EVALATE_TIPS = "EvalateTips";
+		public static string FIRST_PLAY = "FirstPlay";
+		public static string EVALUATE_TIPS = "EvalateTips";
 
 		#region Animation Trigger
 		/// <summary>

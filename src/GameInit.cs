@@ -10,9 +10,9 @@ namespace FENTEDOR.Game.DDC
         {
             //暂停2秒后，加载菜单界面
             StartCoroutine(DelayAction(2f, () => {
-                if (!PlayerPrefs.HasKey(Constants.FIREST_PLAY))
+                if (!PlayerPrefs.HasKey(Constants.FIRST_PLAY))
                 {
-                    PlayerPrefs.SetInt(Constants.FIREST_PLAY, 1);
+                    PlayerPrefs.SetInt(Constants.FIRST_PLAY, 1);
 
                     PlayerPrefs.SetInt(Constants.CURRENT_LEVEL_INDEX, 0);
                     PlayerPrefs.SetInt(Constants.UNLOCKED_LEVEL_INDEX, 0);

@@ -22,7 +22,7 @@ namespace FENTEDOR.Game.DDC
         void Start()
         {
             InitMedia();
-            ShowEvalateTips();
+            ShowEvaluateTips();
 
         }
 
@@ -71,13 +71,13 @@ namespace FENTEDOR.Game.DDC
         }
 
         /// <summary>
-        /// The rating prompt shows only while EVALATE_TIPS is unset and the light index is exactly
+        /// The rating prompt shows only while EVALUATE_TIPS is unset and the light index is exactly
         /// 3, 6 or 9. Only Encourage sets the key, so after Refuse the prompt shows again on each
         /// menu start while the index is one of those values.
         /// </summary>
-        void ShowEvalateTips()
+        void ShowEvaluateTips()
         {
-            if (!PlayerPrefs.HasKey(Constants.EVALATE_TIPS))
+            if (!PlayerPrefs.HasKey(Constants.EVALUATE_TIPS))
             {
                 int lightlvindex = PlayerPrefs.GetInt(Constants.LIGHT_LEVEL_INDEX);
                 if (lightlvindex == 3 || lightlvindex == 6 || lightlvindex == 9)
@@ -217,7 +217,7 @@ namespace FENTEDOR.Game.DDC
             DOTween.To(() => evaluatePanel.alpha, x => evaluatePanel.alpha = x, 0f, 0.2f).OnComplete(() =>
         {
             evaluatePanel.gameObject.SetActive(false);
-            PlayerPrefs.SetInt(Constants.EVALATE_TIPS, 1);
+            PlayerPrefs.SetInt(Constants.EVALUATE_TIPS, 1);
             Application.OpenURL(Constants.GAME_STORE_COMMENT_URL);
         });
         }
@@ -225,7 +225,7 @@ namespace FENTEDOR.Game.DDC
         //拒绝
         public void Refuse()
         {
-            // Leaves EVALATE_TIPS unset.
+            // Leaves EVALUATE_TIPS unset.
             DOTween.To(() => evaluatePanel.alpha, x => evaluatePanel.alpha = x, 0f, 0.2f).OnComplete(() =>
         {
             evaluatePanel.gameObject.SetActive(false);

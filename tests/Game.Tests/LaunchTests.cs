@@ -15,7 +15,7 @@ namespace Game.Tests
             Assert.Equal(0, Scene);
             Wait(0.2f);
             Assert.Equal(Constants.SCENE_LEVEL_1, Scene);
-            Assert.True(PlayerPrefs.HasKey(Constants.FIREST_PLAY));
+            Assert.True(PlayerPrefs.HasKey(Constants.FIRST_PLAY));
             Assert.Equal(0, PlayerPrefs.GetInt(Constants.UNLOCKED_LEVEL_INDEX, -1));
             Assert.True(GlobalVariable.isGuideMode);
             Assert.Contains("[analytics] started with key YOUR_UMENG_APP_KEY, channel GoogleStore", Log);

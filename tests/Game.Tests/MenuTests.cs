@@ -9,7 +9,7 @@ namespace Game.Tests
     {
         static void Menu(int light = 0, int unlock = 0, int current = 0)
         {
-            PlayerPrefs.SetInt(Constants.FIREST_PLAY, 1);
+            PlayerPrefs.SetInt(Constants.FIRST_PLAY, 1);
             PlayerPrefs.SetInt(Constants.LIGHT_LEVEL_INDEX, light);
             PlayerPrefs.SetInt(Constants.UNLOCKED_LEVEL_INDEX, unlock);
             PlayerPrefs.SetInt(Constants.CURRENT_LEVEL_INDEX, current);
@@ -92,14 +92,14 @@ namespace Game.Tests
             Tap("Refuse");
             Wait(0.3f);
             Assert.False(Shown("EvaluatePanel"));
-            Assert.False(PlayerPrefs.HasKey(Constants.EVALATE_TIPS));
+            Assert.False(PlayerPrefs.HasKey(Constants.EVALUATE_TIPS));
             Assert.DoesNotContain("[url]", Log);
 
             Menu(light: 3);
             Tap("Encourage");
             Wait(0.3f);
             Assert.False(Shown("EvaluatePanel"));
-            Assert.True(PlayerPrefs.HasKey(Constants.EVALATE_TIPS));
+            Assert.True(PlayerPrefs.HasKey(Constants.EVALUATE_TIPS));
             Assert.Contains("[url] " + Constants.GAME_STORE_COMMENT_URL, Log);
 
             ClearLog();
@@ -116,7 +116,7 @@ namespace Game.Tests
         [InlineData(6, true, false)]
         public void RatingPromptShowsOnlyAtLightThreeSixOrNineWhileUnanswered(int light, bool answered, bool shown)
         {
-            if (answered) PlayerPrefs.SetInt(Constants.EVALATE_TIPS, 1);
+            if (answered) PlayerPrefs.SetInt(Constants.EVALUATE_TIPS, 1);
             Menu(light: light, unlock: light);
             Assert.Equal(shown, Shown("EvaluatePanel"));
         }

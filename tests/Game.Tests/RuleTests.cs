@@ -114,7 +114,7 @@ namespace Game.Tests
         [InlineData(11, 11, "CCCCCCCCCCCC", 11)]
         public void LevelBrowserRanges(int light, int unlock, string states, int current)
         {
-            if (states[0] == 'L') PlayerPrefs.SetInt(Constants.FIREST_PLAY, 1);
+            if (states[0] == 'L') PlayerPrefs.SetInt(Constants.FIRST_PLAY, 1);
             else PlayerPrefs.SetInt(Constants.LIGHT_LEVEL_INDEX, light);
             PlayerPrefs.SetInt(Constants.UNLOCKED_LEVEL_INDEX, unlock);
             PlayerPrefs.SetInt(Constants.CURRENT_LEVEL_INDEX, current);
@@ -134,7 +134,7 @@ namespace Game.Tests
         [InlineData(2, false, 2)]
         public void SwitchesReadOneAsOnAndAnythingElseAsOff(int saved, bool on, int kept)
         {
-            PlayerPrefs.SetInt(Constants.FIREST_PLAY, 1);
+            PlayerPrefs.SetInt(Constants.FIRST_PLAY, 1);
             if (saved >= 0)
             {
                 PlayerPrefs.SetInt(Constants.SOUND_STATE, saved);

@@ -9,7 +9,7 @@ namespace Game.Tests
     {
         static void Menu()
         {
-            PlayerPrefs.SetInt(Constants.FIREST_PLAY, 1);
+            PlayerPrefs.SetInt(Constants.FIRST_PLAY, 1);
             Load(Constants.SCENE_MENU_INDEX);
             Wait(0.1f);
         }
