@@ -26,13 +26,13 @@ namespace FENTEDOR.Game.DDC
             }
         }
 
-		private int elaspeTime;  
-		public int ElaspeTime{
+		private int elapsedTime;  
+		public int ElapsedTime{
             get{
-                return elaspeTime;
+                return elapsedTime;
             }
 			set{
-				elaspeTime = value;
+				elapsedTime = value;
 			}
         }
 
@@ -88,9 +88,9 @@ namespace FENTEDOR.Game.DDC
                 // resumed, since both reset timer to 0.
                 if (timer >= 1f)
                 {
-                    elaspeTime++;
+                    elapsedTime++;
                     timer = 0f;
-                    gameApp.GameUI.statusPanel.SetTimer(elaspeTime);
+                    gameApp.GameUI.statusPanel.SetTimer(elapsedTime);
                 }
             }
         }
@@ -203,7 +203,7 @@ namespace FENTEDOR.Game.DDC
         public void StartTime()
         {
             timer = 0;
-            elaspeTime = 0;
+            elapsedTime = 0;
             isTiming = true;
         }
 

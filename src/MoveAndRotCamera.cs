@@ -23,7 +23,7 @@ namespace FENTEDOR.Game.DDC
         //旋转速度
         private float rotateSpeed = 1.4f;
         //是否在旋转中
-        private bool isRoting;
+        private bool isRotating;
         //计时器 旋转剧情状态的计时
         private float timer;
         //旋转剧情状态的时间
@@ -89,7 +89,7 @@ namespace FENTEDOR.Game.DDC
         private void TourRotHandler(MapInfo mapInfo)
         {
             // The orbit values are set only when the opening move completes, and LateUpdate does
-            // nothing until isRoting is set true here.
+            // nothing until isRotating is set true here.
             TourMoveHandler(mapInfo, m =>
                             {
                                 transform.rotation = Quaternion.Euler(mapInfo.rotTourStartEuler);
@@ -100,7 +100,7 @@ namespace FENTEDOR.Game.DDC
                                 rotateTime = mapInfo.rotTourTime;
 
                                 SetOrthographicSize(mapInfo.rotTourCamSize);
-                                isRoting = true;
+                                isRotating = true;
                             });
         }
 
@@ -150,7 +150,7 @@ namespace FENTEDOR.Game.DDC
             //剧情状态下摄像机在旋转剧情中
             if (state == CameraState.Tour && tourCamType == TourType.Rot)
             {
-                if (isRoting)
+                if (isRotating)
                 {
                     timer += Time.deltaTime;
                     // rotateTime is counted in seconds of Time.deltaTime, but each frame turns a
@@ -185,7 +185,7 @@ namespace FENTEDOR.Game.DDC
         {
             // Cleared first, so LateUpdate stops moving the camera while the fade covers the
             // screen.
-            isRoting = false;
+            isRotating = false;
             // The first callback runs while the screen is fully dark, so the switch to following
             // and to the play size stays hidden. StartGame runs only after the fade is gone.
             GameManager.instance.GameAPP.MaskUI.Transition(() => {

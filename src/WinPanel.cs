@@ -24,12 +24,12 @@ namespace FENTEDOR.Game.DDC {
 			fastTimeTween = 0;
 			AudioManager.PauseMusic ();
 			int reviveTime = GameManager.instance.ReviveTime;
-			int elaspeTime = GameManager.instance.ElaspeTime;
+			int elapsedTime = GameManager.instance.ElapsedTime;
 			int fastTime = GameManager.instance.GetFastTime (PlayerPrefs.GetInt (Constants.CURRENT_LEVEL_INDEX));
 			// A stored best of 0 means none yet, so the first clear always sets it. A new record
 			// is saved and uploaded.
-			if (elaspeTime < fastTime || fastTime == 0) {
-				fastTime = elaspeTime;
+			if (elapsedTime < fastTime || fastTime == 0) {
+				fastTime = elapsedTime;
 				GameManager.instance.SetFastTime (PlayerPrefs.GetInt (Constants.CURRENT_LEVEL_INDEX), fastTime);
 				if (Leaderboard.instance != null) {
 					Leaderboard.instance.UpLoadScore (PlayerPrefs.GetInt (Constants.CURRENT_LEVEL_INDEX), fastTime);
@@ -40,7 +40,7 @@ namespace FENTEDOR.Game.DDC {
 			DOTween.To (()=>reviveTimesTween,x=>reviveTimesTween = x,reviveTime,.5f).OnUpdate(()=>{
 				reviveTimesText.text = reviveTimesTween.ToString();
 			}).SetDelay(1f);
-			DOTween.To (()=>totalTimeTween,x=>totalTimeTween = x,elaspeTime,0.5f).OnUpdate(()=>{
+			DOTween.To (()=>totalTimeTween,x=>totalTimeTween = x,elapsedTime,0.5f).OnUpdate(()=>{
 				consumeTimeText.text = string.Format("{0} s",totalTimeTween);
 			}).SetDelay(2f);
 			DOTween.To (()=>fastTimeTween,x=>fastTimeTween = x,fastTime,0.5f).OnUpdate(()=>{

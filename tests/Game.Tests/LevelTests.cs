@@ -43,9 +43,9 @@ namespace Game.Tests
             Assert.True(UI.statPanel.blocksRaycasts);
             Assert.Equal(1f, UI.ctlAdjust.GetComponent<CanvasGroup>().alpha);
             Assert.True(CanTap("Forward"));
-            int before = Manager.ElaspeTime;
+            int before = Manager.ElapsedTime;
             Wait(2.1f);
-            Assert.Equal(before + 2, Manager.ElaspeTime);
+            Assert.Equal(before + 2, Manager.ElapsedTime);
         }
 
         [Fact]
@@ -89,9 +89,9 @@ namespace Game.Tests
             Assert.True(UI.losePanel.gameObject.activeSelf);
             Assert.True(CanTap("Revive"));
             Assert.False(CanTap("Forward"));
-            int time = Manager.ElaspeTime;
+            int time = Manager.ElapsedTime;
             Wait(2f);
-            Assert.Equal(time, Manager.ElaspeTime);
+            Assert.Equal(time, Manager.ElapsedTime);
         }
 
         [Fact]
@@ -112,7 +112,7 @@ namespace Game.Tests
                 Tap("Reset");
                 Wait(3f);
                 Assert.Equal(new Vector3(2, 1, 0), Cell);
-                Assert.InRange(Manager.ElaspeTime, 0, 2);
+                Assert.InRange(Manager.ElapsedTime, 0, 2);
                 Assert.Equal(0, Manager.ReviveTime);
                 Assert.False(UI.losePanel.gameObject.activeSelf || UI.pausePanel.gameObject.activeSelf || UI.winPanel.gameObject.activeSelf);
                 Assert.True(CanTap("Forward") && CanTap("Pause"));
@@ -132,9 +132,9 @@ namespace Game.Tests
             Assert.Equal(new Vector3(2, 2, 2), Cell);
             Assert.Equal(1, Manager.ReviveTime);
             Assert.True(AdmobHandler.instance.IsAdLoaded());
-            int time = Manager.ElaspeTime;
+            int time = Manager.ElapsedTime;
             Wait(2.1f);
-            Assert.Equal(time + 2, Manager.ElaspeTime);
+            Assert.Equal(time + 2, Manager.ElapsedTime);
             Step("Forward");
             Assert.Equal(new Vector3(2, 2, 3), Cell);
         }
@@ -163,7 +163,7 @@ namespace Game.Tests
             Assert.True(Manager.GameAPP.GoddessCtl.transform.FindChild("Xin").gameObject.activeSelf);
             Wait(0.1f);
             Assert.False(CanTap("Forward"));
-            int time = Manager.ElaspeTime;
+            int time = Manager.ElapsedTime;
             Wait(1.7f);
             Assert.False(UI.winPanel.gameObject.activeSelf);
             Wait(3.5f);
@@ -214,18 +214,18 @@ namespace Game.Tests
         {
             PlayLevel(0);
             Tap("Pause");
-            int time = Manager.ElaspeTime;
+            int time = Manager.ElapsedTime;
             Wait(1f);
             Assert.True(AudioManager.musicAS == null);
             AudioManager.ResumeMusic();
             Assert.True(AudioManager.musicAS == null);
             Wait(2f);
-            Assert.Equal(time, Manager.ElaspeTime);
+            Assert.Equal(time, Manager.ElapsedTime);
             Assert.True(UI.pausePanel.blocksRaycasts);
             Tap("Resume");
             Assert.True(AudioManager.musicAS != null);
             Wait(1.05f);
-            Assert.Equal(time + 1, Manager.ElaspeTime);
+            Assert.Equal(time + 1, Manager.ElapsedTime);
             Wait(0.3f);
             Assert.False(UI.pausePanel.gameObject.activeSelf);
         }
@@ -236,7 +236,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt(Constants.FAST_TIME + 2, 42);
             PlayLevel(2);
             Assert.Equal("FastTime:42s", UI.statusPanel.bestText.text);
-            Wait(65.5f - Manager.ElaspeTime);
+            Wait(65.5f - Manager.ElapsedTime);
             Assert.Equal("01", UI.statusPanel.minuteText.text);
             Assert.Equal("05", UI.statusPanel.secondText.text);
             UI.statusPanel.SetTimer(3599);

@@ -58,7 +58,7 @@ namespace Game.Tests
             WinPanel win = manager.GameAPP.GameUI.winPanel.GetComponent<WinPanel>();
             void Clear(int seconds)
             {
-                manager.ElaspeTime = seconds;
+                manager.ElapsedTime = seconds;
                 win.ShowResult();
                 Wait(3.1f);
             }
@@ -94,17 +94,17 @@ namespace Game.Tests
         {
             PlayLevel(0);
             GameManager manager = GameManager.instance;
-            int start = manager.ElaspeTime;
-            while (manager.ElaspeTime == start) Engine.Frame();
-            start = manager.ElaspeTime;
+            int start = manager.ElapsedTime;
+            while (manager.ElapsedTime == start) Engine.Frame();
+            start = manager.ElapsedTime;
             Wait(0.9f);
             Tap("Pause");
             Wait(0.5f);
             Tap("Resume");
             Wait(0.9f);
-            Assert.Equal(start, manager.ElaspeTime);
+            Assert.Equal(start, manager.ElapsedTime);
             Wait(0.15f);
-            Assert.Equal(start + 1, manager.ElaspeTime);
+            Assert.Equal(start + 1, manager.ElapsedTime);
         }
 
         [Theory]
