@@ -96,7 +96,7 @@ namespace FENTEDOR.Game.DDC
             AudioManager.Play(AudioResource.instance.GetAudioClip(Constants.AUDIOCLIP_BUTTON));
             // Level scenes start at build index 3, so level 0 loads scene 3. Clearing the flag
             // means LevelPreview.Init takes the normal path until something sets it again.
-            GlobalVariable.TargetSceneIndex = PlayerPrefs.GetInt(Constants.CURRENT_LEVEL_INDEX) + 3;
+            GlobalVariable.TargetSceneIndex = PlayerPrefs.GetInt(Constants.CURRENT_LEVEL_INDEX) + Constants.SCENE_LEVEL_1;
             GlobalVariable.isNewLevelUnlock = false;
             // The loading scene reads TargetSceneIndex after its delay and loads it.
             SceneManager.LoadScene(Constants.SCENE_LOADING_INDEX);

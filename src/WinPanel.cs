@@ -90,7 +90,7 @@ namespace FENTEDOR.Game.DDC {
 				lvl++;
 				PlayerPrefs.SetInt (Constants.CURRENT_LEVEL_INDEX, lvl);
 				// Scene index is the level index plus 3, so level 0 loads scene 3.
-				GlobalVariable.TargetSceneIndex = lvl +3;
+				GlobalVariable.TargetSceneIndex = lvl + Constants.SCENE_LEVEL_1;
 				SceneManager.LoadScene (Constants.SCENE_LOADING_INDEX);
 			}
 		}

@@ -19,7 +19,7 @@ namespace PicaVoxel
 		public Voxel( byte[] bytes )
 		{
 			// Any other length gives an inactive black voxel with value 128 instead of throwing.
-			if(bytes.Length != 6)
+			if(bytes.Length != BYTE_SIZE)
 			{
 				State = VoxelState.Inactive;
                 Value = 128;
