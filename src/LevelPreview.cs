@@ -181,8 +181,6 @@ namespace FENTEDOR.Game.DDC
 
         private void RefreshArrowButtons(int levelIndex)
         {
-            ColorBlock cb = previewButton.colors;
-
             if (levelIndex == 0)
             {
                 previewButton.interactable = false;

@@ -194,7 +194,7 @@ namespace FENTEDOR.Game.DDC
             // a fixed grid direction.
             modelTrans.rotation = Quaternion.LookRotation(transform.forward);
 
-            currentPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+            currentPos = transform.position;
 
             Voxel? v1 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + forwardDetectPos[0]);
             if (v1 == null)
@@ -328,7 +328,7 @@ namespace FENTEDOR.Game.DDC
 
             modelTrans.rotation = Quaternion.LookRotation(-transform.forward);
 
-            currentPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+            currentPos = transform.position;
 
             Voxel? v1 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + backDetectPos[0]);
             if (v1 == null)
@@ -452,7 +452,7 @@ namespace FENTEDOR.Game.DDC
 
             modelTrans.rotation = Quaternion.LookRotation(transform.right);
 
-            currentPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+            currentPos = transform.position;
 
             Voxel? v1 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + rightDetectPos[0]);
             if (v1 == null)
@@ -576,7 +576,7 @@ namespace FENTEDOR.Game.DDC
 
             modelTrans.rotation = Quaternion.LookRotation(-transform.right);
 
-            currentPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+            currentPos = transform.position;
 
             Voxel? v1 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + leftDetectPos[0]);
             if (v1 == null)

@@ -177,10 +177,6 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
-    public struct ColorBlock
-    {
-    }
-
     public class Button : Behaviour
     {
         public class ButtonClickedEvent : UnityEvent
@@ -188,7 +184,6 @@ namespace UnityEngine.UI
         }
 
         public bool interactable = true;
-        public ColorBlock colors;
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 }
