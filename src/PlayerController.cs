@@ -196,24 +196,24 @@ namespace FENTEDOR.Game.DDC
 
             currentPos = transform.position;
 
-            Voxel? v1 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + forwardDetectPos[0]);
-            if (v1 == null)
+            Voxel? ahead = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + forwardDetectPos[0]);
+            if (ahead == null)
             {
                 canMove = false;
                 return;
             }
 
-            if (v1.Value.Active)
+            if (ahead.Value.Active)
             {
-                Voxel? v5 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + forwardDetectPos[4]);
-                if (v5 == null)
+                Voxel? above = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + forwardDetectPos[4]);
+                if (above == null)
                 {
                     canMove = false;
                     return;
                 }
 
                 // Something above the player blocks any climb, so the player stays in place.
-                if (v5.Value.Active)
+                if (above.Value.Active)
                 {
                     targetPos = transform.position;
                     anim.SetTrigger(Constants.ANIM_TRIGGER_MOVE);
@@ -221,8 +221,8 @@ namespace FENTEDOR.Game.DDC
                 }
                 else
                 {
-                    Voxel? v3 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + forwardDetectPos[2]);
-                    if (v3 == null)
+                    Voxel? aheadAbove = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + forwardDetectPos[2]);
+                    if (aheadAbove == null)
                     {
                         canMove = false;
                         return;
@@ -230,7 +230,7 @@ namespace FENTEDOR.Game.DDC
 
                     // The block two up ahead prevents climbing onto the block ahead; the player
                     // stays in place.
-                    if (v3.Value.Active)
+                    if (aheadAbove.Value.Active)
                     {
                         targetPos = transform.position;
                         anim.SetTrigger(Constants.ANIM_TRIGGER_JUMP);
@@ -248,33 +248,33 @@ namespace FENTEDOR.Game.DDC
             }
             else
             {
-                Voxel? v0 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + forwardDetectPos[1]);
-                if (v0 == null)
+                Voxel? aheadBelow = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + forwardDetectPos[1]);
+                if (aheadBelow == null)
                 {
                     canMove = false;
                     return;
                 }
 
-                if (v0.Value.Active)
+                if (aheadBelow.Value.Active)
                 {
                     // Level walk onto the block ahead; the checks below only pick the animation
                     // and sound.
                     targetPos = transform.position + transform.forward;
-                    Voxel? v2 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + forwardDetectPos[2]);
-                    if (v2 == null)
+                    Voxel? aheadAbove = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + forwardDetectPos[2]);
+                    if (aheadAbove == null)
                     {
                         canMove = false;
                         return;
                     }
 
-                    Voxel? v4 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + forwardDetectPos[4]);
-                    if (v4 == null)
+                    Voxel? above = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + forwardDetectPos[4]);
+                    if (above == null)
                     {
                         canMove = false;
                         return;
                     }
 
-                    if (v2.Value.Active || v4.Value.Active)
+                    if (aheadAbove.Value.Active || above.Value.Active)
                     {
                         anim.SetTrigger(Constants.ANIM_TRIGGER_MOVE);
                         AudioManager.Play(AudioResource.instance.GetAudioClip(Constants.AUDIOCLIP_MOVE));
@@ -287,14 +287,14 @@ namespace FENTEDOR.Game.DDC
                 }
                 else
                 {
-                    Voxel? v6 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + forwardDetectPos[3]);
-                    if (v6 == null)
+                    Voxel? twoBelowAhead = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + forwardDetectPos[3]);
+                    if (twoBelowAhead == null)
                     {
                         canMove = false;
                         return;
                     }
 
-                    if (v6.Value.Active)
+                    if (twoBelowAhead.Value.Active)
                     {
                         // Step down one level onto the block two below ahead.
                         targetPos = transform.position + transform.forward - transform.up;
@@ -330,23 +330,23 @@ namespace FENTEDOR.Game.DDC
 
             currentPos = transform.position;
 
-            Voxel? v1 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + backDetectPos[0]);
-            if (v1 == null)
+            Voxel? ahead = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + backDetectPos[0]);
+            if (ahead == null)
             {
                 canMove = false;
                 return;
             }
 
-            if (v1.Value.Active)
+            if (ahead.Value.Active)
             {
-                Voxel? v5 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + backDetectPos[4]);
-                if (v5 == null)
+                Voxel? above = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + backDetectPos[4]);
+                if (above == null)
                 {
                     canMove = false;
                     return;
                 }
 
-                if (v5.Value.Active)
+                if (above.Value.Active)
                 {
                     targetPos = transform.position;
                     anim.SetTrigger(Constants.ANIM_TRIGGER_MOVE);
@@ -354,14 +354,14 @@ namespace FENTEDOR.Game.DDC
                 }
                 else
                 {
-                    Voxel? v3 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + backDetectPos[2]);
-                    if (v3 == null)
+                    Voxel? aheadAbove = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + backDetectPos[2]);
+                    if (aheadAbove == null)
                     {
                         canMove = false;
                         return;
                     }
 
-                    if (v3.Value.Active)
+                    if (aheadAbove.Value.Active)
                     {
                         targetPos = transform.position;
                         anim.SetTrigger(Constants.ANIM_TRIGGER_JUMP);
@@ -378,30 +378,30 @@ namespace FENTEDOR.Game.DDC
             }
             else
             {
-                Voxel? v0 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + backDetectPos[1]);
-                if (v0 == null)
+                Voxel? aheadBelow = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + backDetectPos[1]);
+                if (aheadBelow == null)
                 {
                     canMove = false;
                     return;
                 }
 
-                if (v0.Value.Active)
+                if (aheadBelow.Value.Active)
                 {
-                    Voxel? v2 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + backDetectPos[2]);
-                    if (v2 == null)
+                    Voxel? aheadAbove = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + backDetectPos[2]);
+                    if (aheadAbove == null)
                     {
                         canMove = false;
                         return;
                     }
 
-                    Voxel? v4 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + backDetectPos[4]);
-                    if (v4 == null)
+                    Voxel? above = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + backDetectPos[4]);
+                    if (above == null)
                     {
                         canMove = false;
                         return;
                     }
 
-                    if (v2.Value.Active || v4.Value.Active)
+                    if (aheadAbove.Value.Active || above.Value.Active)
                     {
                         targetPos = transform.position - transform.forward;
                         anim.SetTrigger(Constants.ANIM_TRIGGER_MOVE);
@@ -416,14 +416,14 @@ namespace FENTEDOR.Game.DDC
                 }
                 else
                 {
-                    Voxel? v6 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + backDetectPos[3]);
-                    if (v6 == null)
+                    Voxel? twoBelowAhead = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + backDetectPos[3]);
+                    if (twoBelowAhead == null)
                     {
                         canMove = false;
                         return;
                     }
 
-                    if (v6.Value.Active)
+                    if (twoBelowAhead.Value.Active)
                     {
                         targetPos = transform.position - transform.forward - transform.up;
                         anim.SetTrigger(Constants.ANIM_TRIGGER_JUMP);
@@ -454,23 +454,23 @@ namespace FENTEDOR.Game.DDC
 
             currentPos = transform.position;
 
-            Voxel? v1 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + rightDetectPos[0]);
-            if (v1 == null)
+            Voxel? ahead = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + rightDetectPos[0]);
+            if (ahead == null)
             {
                 canMove = false;
                 return;
             }
 
-            if (v1.Value.Active)
+            if (ahead.Value.Active)
             {
-                Voxel? v5 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + rightDetectPos[4]);
-                if (v5 == null)
+                Voxel? above = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + rightDetectPos[4]);
+                if (above == null)
                 {
                     canMove = false;
                     return;
                 }
 
-                if (v5.Value.Active)
+                if (above.Value.Active)
                 {
                     targetPos = transform.position;
                     anim.SetTrigger(Constants.ANIM_TRIGGER_MOVE);
@@ -478,14 +478,14 @@ namespace FENTEDOR.Game.DDC
                 }
                 else
                 {
-                    Voxel? v3 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + rightDetectPos[2]);
-                    if (v3 == null)
+                    Voxel? aheadAbove = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + rightDetectPos[2]);
+                    if (aheadAbove == null)
                     {
                         canMove = false;
                         return;
                     }
 
-                    if (v3.Value.Active)
+                    if (aheadAbove.Value.Active)
                     {
                         targetPos = transform.position;
                         anim.SetTrigger(Constants.ANIM_TRIGGER_JUMP);
@@ -502,30 +502,30 @@ namespace FENTEDOR.Game.DDC
             }
             else
             {
-                Voxel? v0 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + rightDetectPos[1]);
-                if (v0 == null)
+                Voxel? aheadBelow = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + rightDetectPos[1]);
+                if (aheadBelow == null)
                 {
                     canMove = false;
                     return;
                 }
 
-                if (v0.Value.Active)
+                if (aheadBelow.Value.Active)
                 {
-                    Voxel? v2 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + rightDetectPos[2]);
-                    if (v2 == null)
+                    Voxel? aheadAbove = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + rightDetectPos[2]);
+                    if (aheadAbove == null)
                     {
                         canMove = false;
                         return;
                     }
 
-                    Voxel? v4 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + rightDetectPos[4]);
-                    if (v4 == null)
+                    Voxel? above = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + rightDetectPos[4]);
+                    if (above == null)
                     {
                         canMove = false;
                         return;
                     }
 
-                    if (v2.Value.Active || v4.Value.Active)
+                    if (aheadAbove.Value.Active || above.Value.Active)
                     {
                         targetPos = transform.position + transform.right;
                         anim.SetTrigger(Constants.ANIM_TRIGGER_MOVE);
@@ -540,14 +540,14 @@ namespace FENTEDOR.Game.DDC
                 }
                 else
                 {
-                    Voxel? v6 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + rightDetectPos[3]);
-                    if (v6 == null)
+                    Voxel? twoBelowAhead = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + rightDetectPos[3]);
+                    if (twoBelowAhead == null)
                     {
                         canMove = false;
                         return;
                     }
 
-                    if (v6.Value.Active)
+                    if (twoBelowAhead.Value.Active)
                     {
                         targetPos = transform.position + transform.right - transform.up;
                         anim.SetTrigger(Constants.ANIM_TRIGGER_JUMP);
@@ -578,23 +578,23 @@ namespace FENTEDOR.Game.DDC
 
             currentPos = transform.position;
 
-            Voxel? v1 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + leftDetectPos[0]);
-            if (v1 == null)
+            Voxel? ahead = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + leftDetectPos[0]);
+            if (ahead == null)
             {
                 canMove = false;
                 return;
             }
 
-            if (v1.Value.Active)
+            if (ahead.Value.Active)
             {
-                Voxel? v5 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + leftDetectPos[4]);
-                if (v5 == null)
+                Voxel? above = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + leftDetectPos[4]);
+                if (above == null)
                 {
                     canMove = false;
                     return;
                 }
 
-                if (v5.Value.Active)
+                if (above.Value.Active)
                 {
                     targetPos = transform.position;
                     anim.SetTrigger(Constants.ANIM_TRIGGER_MOVE);
@@ -602,14 +602,14 @@ namespace FENTEDOR.Game.DDC
                 }
                 else
                 {
-                    Voxel? v3 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + leftDetectPos[2]);
-                    if (v3 == null)
+                    Voxel? aheadAbove = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + leftDetectPos[2]);
+                    if (aheadAbove == null)
                     {
                         canMove = false;
                         return;
                     }
 
-                    if (v3.Value.Active)
+                    if (aheadAbove.Value.Active)
                     {
                         targetPos = transform.position;
                         anim.SetTrigger(Constants.ANIM_TRIGGER_JUMP);
@@ -626,30 +626,30 @@ namespace FENTEDOR.Game.DDC
             }
             else
             {
-                Voxel? v0 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + leftDetectPos[1]);
-                if (v0 == null)
+                Voxel? aheadBelow = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + leftDetectPos[1]);
+                if (aheadBelow == null)
                 {
                     canMove = false;
                     return;
                 }
 
-                if (v0.Value.Active)
+                if (aheadBelow.Value.Active)
                 {
-                    Voxel? v2 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + leftDetectPos[2]);
-                    if (v2 == null)
+                    Voxel? aheadAbove = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + leftDetectPos[2]);
+                    if (aheadAbove == null)
                     {
                         canMove = false;
                         return;
                     }
 
-                    Voxel? v4 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + leftDetectPos[4]);
-                    if (v4 == null)
+                    Voxel? above = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + leftDetectPos[4]);
+                    if (above == null)
                     {
                         canMove = false;
                         return;
                     }
 
-                    if (v2.Value.Active || v4.Value.Active)
+                    if (aheadAbove.Value.Active || above.Value.Active)
                     {
                         targetPos = transform.position - transform.right;
                         anim.SetTrigger(Constants.ANIM_TRIGGER_MOVE);
@@ -664,14 +664,14 @@ namespace FENTEDOR.Game.DDC
                 }
                 else
                 {
-                    Voxel? v6 = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + leftDetectPos[3]);
-                    if (v6 == null)
+                    Voxel? twoBelowAhead = mapInfo.volume.GetVoxelAtWorldPosition(detectPos + leftDetectPos[3]);
+                    if (twoBelowAhead == null)
                     {
                         canMove = false;
                         return;
                     }
 
-                    if (v6.Value.Active)
+                    if (twoBelowAhead.Value.Active)
                     {
                         targetPos = transform.position - transform.right - transform.up;
                         anim.SetTrigger(Constants.ANIM_TRIGGER_JUMP);
