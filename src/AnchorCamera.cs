@@ -42,7 +42,6 @@ namespace FENTEDOR.Game.DDC
         void StartTour(MapInfo mapInfo)
         {
             float camSize = mapInfo.moveTourStartCamSize;
-            Vector3 targetPos = mapInfo.startPos;
 
             SetState(CameraState.Tour);
 
